@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -8,7 +7,6 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using Dbasic;
-using Dbasic.EnhancedControls;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
 
