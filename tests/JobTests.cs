@@ -256,7 +256,7 @@ public class JobTests : IDisposable
 	}
 
 	[Fact]
-	public void ApplyStopsAtTheFirstFileThatCannotBeRenamed()
+	public void ApplyStopsAtTheFirstFileThatCannotBeRenamedAndPutsBackTheOthers()
 	{
 		File.WriteAllText(Path.Combine(folder, "2.txt"), "there already");
 		Run(() =>
@@ -265,7 +265,7 @@ public class JobTests : IDisposable
 			Control<NumericUpDown>("numhead").Value = 2;
 			Assert.Equal("剪刀手爱德华|改名失败，请检查目录是否可写！", Apply());
 		});
-		Assert.Equal(new[] { "1.txt", "2.txt", "x_2.txt", "x_3.txt" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
+		Assert.Equal(new[] { "2.txt", "x_1.txt", "x_2.txt", "x_3.txt" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n));
 		Assert.Equal("there already", File.ReadAllText(Path.Combine(folder, "2.txt")));
 	}
 

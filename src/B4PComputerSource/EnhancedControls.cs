@@ -111,6 +111,8 @@ namespace Dbasic.EnhancedControls
 			{
 				if (value)
 					BackColor = Color.Transparent;
+				else if (Transparent)
+					ResetBackColor();
 			}
 		}
 	}

@@ -448,6 +448,8 @@ namespace Dbasic
 			string localVar6 = "";
 			try
 			{
+				if (_main_files.GetLength(0) == 0)
+					return "";
 				_main_btnundo.Enabled = bool.Parse(("false" == null ? "false" : "false".ToLower(cul)));
 				_main_numhead.Enabled = bool.Parse(("false" == null ? "false" : "false".ToLower(cul)));
 				_main_numrear.Enabled = bool.Parse(("false" == null ? "false" : "false".ToLower(cul)));
@@ -464,6 +466,9 @@ namespace Dbasic
 						break;
 					localVar0 = localVarTemp8 = (localVar7 + 1).ToString(cul);
 				}
+				if (LCompareEqual(localVar2, "false"))
+					for (double localVar7 = double.Parse(localVar0, cul) - 1; localVar7 >= 0; localVar7 = localVar7 - 1)
+						_main_filesex.FileMove(_main_filesnew[(int)localVar7], _main_files[(int)localVar7]);
 				if (LCompareEqual(localVar2, "false"))
 					MessageBox.Show(("改名失败，请检查目录是否可写！" == null ? "" : "改名失败，请检查目录是否可写！"), ("剪刀手爱德华" == null ? "" : "剪刀手爱德华"), MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1).ToString(cul);
 				else
