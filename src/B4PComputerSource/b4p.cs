@@ -467,10 +467,11 @@ namespace Dbasic
 					localVar0 = localVarTemp8 = (localVar7 + 1).ToString(cul);
 				}
 				if (LCompareEqual(localVar2, "false"))
+				{
 					for (double localVar7 = double.Parse(localVar0, cul) - 1; localVar7 >= 0; localVar7 = localVar7 - 1)
 						_main_filesex.FileMove(_main_filesnew[(int)localVar7], _main_files[(int)localVar7]);
-				if (LCompareEqual(localVar2, "false"))
 					MessageBox.Show(("改名失败，请检查目录是否可写！" == null ? "" : "改名失败，请检查目录是否可写！"), ("剪刀手爱德华" == null ? "" : "剪刀手爱德华"), MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1).ToString(cul);
+				}
 				else
 					MessageBox.Show(("改名成功，请查看！" == null ? "" : "改名成功，请查看！"), ("剪刀手爱德华" == null ? "" : "剪刀手爱德华"), MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1).ToString(cul);
 				Other.Shell(("explorer.exe" == null ? "" : "explorer.exe"), localVar1);
